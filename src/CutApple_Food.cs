@@ -7,7 +7,7 @@ using UnityEngine;
 public class CutApple_Food : Common_Item
 {
     public UnityArmatureComponent bone;
-    public Animation animationFood;
+    public UnityEngine.Animation animationFood;
 
     public string[] cutNames;
     private int index = 0;

@@ -10,8 +10,8 @@ using DragonBones;
 public class Game_Animations : MonoBehaviour
 {
 
-    public Animation animationLeft;
-    public Animation animationRight;
+    public UnityEngine.Animation animationLeft;
+    public UnityEngine.Animation animationRight;
     public Image[] imgs;
     public string audioNameRight;
     public string audioNameLeft;
