@@ -610,8 +610,9 @@ namespace UnityEngine
             if (t.IsClass && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System"))
             {
                 object r = RuntimeHelpers.GetUninitializedObject(t);
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!f.IsNotSerialized) f.SetValue(r, CopyValue(f.GetValue(v), map));
+                for (Type b = t; b != typeof(object); b = b.BaseType)
+                    foreach (FieldInfo f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsNotSerialized) f.SetValue(r, CopyValue(f.GetValue(v), map));
                 return r;
             }
             return v;

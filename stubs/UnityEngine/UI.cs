@@ -10,7 +10,8 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent
     {
-        List<UnityAction> calls = new List<UnityAction>();
+        // Not private, so a clone (which copies the fields reflection sees on the subclass) keeps it.
+        internal List<UnityAction> calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { calls.Add(call); }
         public void RemoveListener(UnityAction call) { calls.Remove(call); }
