@@ -10,7 +10,9 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent
     {
-        List<UnityAction> calls = new List<UnityAction>();
+        // Runtime listeners are not serialized: a clone made by Instantiate starts with none.
+        [NonSerialized] List<UnityAction> _calls;
+        List<UnityAction> calls => _calls ?? (_calls = new List<UnityAction>());
 
         public void AddListener(UnityAction call) { calls.Add(call); }
         public void RemoveListener(UnityAction call) { calls.Remove(call); }
