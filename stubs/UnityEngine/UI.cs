@@ -10,8 +10,9 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent
     {
-        // Not private, so a clone (which copies the fields reflection sees on the subclass) keeps it.
-        internal List<UnityAction> calls = new List<UnityAction>();
+        // Runtime listeners are not serialized: a clone made by Instantiate starts with none.
+        [NonSerialized] List<UnityAction> _calls;
+        List<UnityAction> calls => _calls ?? (_calls = new List<UnityAction>());
 
         public void AddListener(UnityAction call) { calls.Add(call); }
         public void RemoveListener(UnityAction call) { calls.Remove(call); }
