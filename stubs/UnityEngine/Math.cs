@@ -107,7 +107,7 @@ namespace UnityEngine
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             Vector3 n = axis.normalized;
-            double h = angle * Mathf.Deg2Rad / 2, s = Math.Sin(h);
+            double h = angle * (Math.PI / 180) / 2, s = Math.Sin(h);
             return new Quaternion((float)(n.x * s), (float)(n.y * s), (float)(n.z * s), (float)Math.Cos(h));
         }
 
@@ -120,7 +120,8 @@ namespace UnityEngine
         {
             get
             {
-                // Rotation matrix entries of R = Ry * Rx * Rz.
+                // Rotation matrix entries of R = Ry * Rx * Rz, worked in double.
+                double x = this.x, y = this.y, z = this.z, w = this.w;
                 double m12 = 2 * (y * z - w * x), sx = Math.Clamp(-m12, -1, 1), ex, ey, ez;
                 ex = Math.Asin(sx);
                 if (Math.Abs(sx) < 0.999999)
