@@ -41,7 +41,7 @@ public class CookingStagesTwoTests
     static AddSoyPhaseData Soy(GameObject p, string n) => new AddSoyPhaseData { prefSoy = p, animationName = n };
     static Vector2 V(float x, float y) => new Vector2(x, y);
     static void Fin(float x, float y) { Assert.Equal(new Vector3(x, y, 0), finger.transform.position); }
-    static Vector2 At(float deg) => V(Mathf.Cos(deg * Mathf.Deg2Rad), Mathf.Sin(deg * Mathf.Deg2Rad));
+    static Vector2 At(float deg) => V((float)System.Math.Cos(deg * Mathf.Deg2Rad), (float)System.Math.Sin(deg * Mathf.Deg2Rad));
 
     static void Crank(float from, float step, int n)
     {
@@ -118,7 +118,7 @@ public class CookingStagesTwoTests
         for (int i = 0; i < 17; i++)
         {
             Tap(V(0, 0));
-            z[i] = Mathf.RoundToInt(knife.transform.eulerAngles.z) % 360;
+            z[i] = (int)System.Math.Round(knife.transform.eulerAngles.z) % 360;
             if (i == 0) Assert.True(Name(food) == "f1" && Name(knife) == "k1" && fx[0].isPlaying && !fx[1].isPlaying);
             if (i == 9) Assert.True(Name(food) == "f2" && Name(knife) == "k2" && fx[1].isPlaying);
             if (i == 15) Assert.Empty(fin);
