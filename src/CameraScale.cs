@@ -46,8 +46,6 @@ public class CameraScale : Singleton<CameraScale>
 
     void MoveTo(float size, float seconds)
     {
-        if (cam == null)
-            Awake();
         fromSize = cam.orthographicSize;
         destSize = size;
         duration = seconds;

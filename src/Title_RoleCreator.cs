@@ -9,14 +9,8 @@ public class Title_RoleCreator : MonoBehaviour
     //角色预制体，按名字匹配存档的 roleName，默认第一个
     public GameObject[] prefRoles;
 
-    private GameObject objRole;
-
     public void StartCreateRole()
     {
-        // 只创建一次
-        if (objRole != null)
-            return;
-
         GameData gd = Singleton<DataManager>.Instance.GetGameData();
         GameObject pref = prefRoles[0];
         foreach (var role in prefRoles)
@@ -27,7 +21,7 @@ public class Title_RoleCreator : MonoBehaviour
                 break;
             }
         }
-        objRole = Instantiate(pref);
+        GameObject objRole = Instantiate(pref);
 
         if (gd.rolePos != null)
             objRole.transform.position = new Vector3(gd.rolePos.x, gd.rolePos.y, gd.rolePos.z);

@@ -109,17 +109,7 @@ namespace UnityEngine
             World.Walk(this, g => { if (includeInactive || g.activeInHierarchy) list.AddRange(g.GetComponents<T>()); });
             return list.ToArray();
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
         public void SendMessage(string methodName, object value = null) { World.Send(this, methodName, value); }
-        public bool CompareTag(string t) { return tag == t; }
 
         public static GameObject Find(string name)
         {
@@ -139,9 +129,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
         public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
-        public bool CompareTag(string t) { return go.tag == t; }
     }
 
     public class Behaviour : Component
@@ -158,7 +146,6 @@ namespace UnityEngine
                     World.SetEnabledState(mb, value);
             }
         }
-        public bool isActiveAndEnabled { get { return enabledField && go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -174,16 +161,10 @@ namespace UnityEngine
             return c;
         }
         public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in World.coroutines) if (c.owner == (object)this && c.stack.Contains(routine)) c.done = true; }
         public void StopAllCoroutines() { World.StopCoroutines(this); }
 
         public void Invoke(string methodName, float time) { World.invokes.Add(new World.Invocation { owner = this, method = methodName, at = Time.time + time, rate = -1 }); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { World.invokes.Add(new World.Invocation { owner = this, method = methodName, at = Time.time + time, rate = repeatRate }); }
-        public void CancelInvoke() { World.invokes.RemoveAll(i => i.owner == (object)this); }
-        public void CancelInvoke(string methodName) { World.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return World.invokes.Any(i => i.owner == (object)this && i.method == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -298,11 +279,9 @@ namespace UnityEngine
             set { lr = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
         public Vector3 lossyScale { get { return parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls); } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
@@ -329,9 +308,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static float fixedDeltaTime { get { return 0.02f; } }
-        public static int frameCount { get { return World.frame; } }
     }
 
     /// <summary>The world: every scene object, and the loop the host runs.</summary>
@@ -458,7 +434,6 @@ namespace UnityEngine
         {
             frame++;
             Time.unscaledDeltaTime = dt;
-            Time.unscaledTime += dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
             RunStarts();
@@ -484,7 +459,6 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines.ToList())
                 if (!c.done && c.Ready()) c.Step();
             coroutines.RemoveAll(c => c.done);
-            Broadcast("LateUpdate");
             EndOfFrame();
             Input.EndFrame();
         }
@@ -565,7 +539,7 @@ namespace UnityEngine
             pendingScene = null;
             frame = 0;
             fixedTime = 0f;
-            Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0f;
+            Time.time = Time.deltaTime = Time.unscaledDeltaTime = 0f;
             Time.timeScale = 1f;
         }
 
