@@ -140,23 +140,23 @@ namespace DG.Tweening
 
         public static Tween DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            float from = target.color.a;
-            return Run(target, duration, t =>
-            {
-                Color c = target.color;
-                c.a = Lerp(from, endValue, t);
-                target.color = c;
-            });
+            return Fade(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tween DOFade(this Text target, float endValue, float duration)
         {
-            float from = target.color.a;
+            return Fade(target, () => target.color, c => target.color = c, endValue, duration);
+        }
+
+        // SpriteRenderer and Text share no colour base, so each hands in its colour's get and set.
+        static Tween Fade(UnityEngine.Object target, Func<Color> get, Action<Color> set, float endValue, float duration)
+        {
+            float from = get().a;
             return Run(target, duration, t =>
             {
-                Color c = target.color;
+                Color c = get();
                 c.a = Lerp(from, endValue, t);
-                target.color = c;
+                set(c);
             });
         }
     }

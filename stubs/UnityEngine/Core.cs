@@ -600,17 +600,14 @@ namespace UnityEngine
             var pairs = new List<(Component from, Component to)>();
             GameObject root = CloneTree(src, map, pairs);
             root.name = src.name + "(Clone)";
-            Transform rt = root.transform;
-            rt.lp = placed ? pos : src.transform.position;
-            rt.lr = placed ? rot : src.transform.rotation;
-            rt.ls = src.transform.localScale;
-            if (parent != null) rt.SetParent(parent, placed);
+            // The transforms' fields are copied too, so the clone starts with the original's local values.
             foreach (var (from, to) in pairs)
                 foreach (FieldInfo f in Fields(from.GetType()))
                     f.SetValue(to, CopyValue(f.GetValue(from), map));
-            rt.lp = placed ? pos : (parent == null ? src.transform.position : src.transform.lp);
-            rt.lr = placed ? rot : (parent == null ? src.transform.rotation : src.transform.lr);
-            if (placed && parent != null) { rt.position = pos; rt.rotation = rot; }
+            Transform rt = root.transform;
+            if (parent != null) rt.SetParent(parent, false);
+            if (placed) { rt.position = pos; rt.rotation = rot; }
+            else if (parent == null) { rt.lp = src.transform.position; rt.lr = src.transform.rotation; }
             Activate(root);
             return map[original];
         }
