@@ -72,10 +72,6 @@ public class Fry_Progress : Singleton<Fry_Progress> {
 		{
 			FinishedCurPhase ();
 		}
-		else 
-		{
-			UpdateCooking ();
-		}
 	}
 
 	void Update () {
@@ -114,12 +110,12 @@ public class Fry_Progress : Singleton<Fry_Progress> {
 					}
 				}
 
+				state = State.wait;
 				FireSize(Singleton<Fry_FireProgress>.Instance.GetFireSize());
 				if (curPhase.prefSoy != null) {
 					Debug.Log ("创建" + curPhase.prefSoy.name);
 					var go = GameObject.Instantiate (curPhase.prefSoy);
 				}
-				state = State.wait;
 
 			}
 		}
@@ -154,6 +150,9 @@ public class Fry_Progress : Singleton<Fry_Progress> {
 	public void OpenFire()
 	{
 		Singleton<AudioManager>.Instance.PlayEffect ("点击煤气炉声音");
+		if (state != State.idle)
+			return;
+
 		if (IsFry) 
 		{
 			if (!_isPlayAudioEffect) 
@@ -167,9 +166,6 @@ public class Fry_Progress : Singleton<Fry_Progress> {
 		{
 			Debug.Log ("煮音效");
 		}
-
-		if (state != State.idle)
-			return;
 
 		state = State.cooking;
 		Singleton<Tips_Touch>.Instance.Close ();

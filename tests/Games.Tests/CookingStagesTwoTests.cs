@@ -232,7 +232,7 @@ public class CookingStagesTwoTests
         var fp = Kit.Add<Fry_Progress>(ui, f =>
         {
             f.img = img; f.maxProgress = 3; f.objTips = tips; f.imgTips = Kit.Add<Image>(tips); f.IsFry = true; f.dumplingCount = 2;
-            f.phaseData = new[] { Ph(5, 1, null), Ph(4, 2, Kit.Prefab("Soy")) };
+            f.phaseData = new[] { Ph(5, 1, null), Ph(5, 1.5f, null), Ph(4, 2, Kit.Prefab("Soy")), Ph(3, 2.5f, Kit.Prefab("Soy2")) };
         });
         var fire = Kit.Add<Fry_FireProgress>(ui, f => f.imgs = imgs);
         void Stays() { float p = fp.GetProgress(); Host.Seconds(0.5f); Assert.Equal(p, fp.GetProgress()); }
@@ -246,12 +246,13 @@ public class CookingStagesTwoTests
         fp.OpenFire();
         Host.Frames(10);
         Assert.True(!ps.isPlaying && fp.GetProgress() == 0);
-        var fry = Singleton<AudioManager>.Instance.GetComponents<AudioSource>().Single(s => s.clip?.name == "煎");
+        Assert.DoesNotContain(Singleton<AudioManager>.Instance.GetComponents<AudioSource>(), s => s.isPlaying && s.clip?.name == "煎");
         fp.SetupDumpling();
         Assert.False(FinOn);
         fp.SetupDumpling();
         Fin(2, -2);
         fp.OpenFire();
+        var fry = Singleton<AudioManager>.Instance.GetComponents<AudioSource>().Single(s => s.clip?.name == "煎");
         Assert.True(ps.isPlaying && fry.isPlaying);
         fire.AddFire();
         Assert.True(fire.GetFireSize() == 3 && ps.shape.radius == 1 && imgs[2].gameObject.activeSelf && !imgs[3].gameObject.activeSelf);
@@ -266,16 +267,24 @@ public class CookingStagesTwoTests
         fire.AddFire();
         Assert.True(fire.GetFireSize() == 5 && imgs[4].gameObject.activeSelf && !tips.activeSelf && !fp.IsWait());
         Assert.Equal(2f, ps.shape.radius);
+        var done = Kit.Listen("Fry_PhaseFinished");
         Host.Seconds(1.1f);
-        Assert.True(fp.IsWait() && tips.activeSelf && GameObject.Find("Soy(Clone)") != null);
+        Assert.True(done.Count == 1 && fp.IsWait() && tips.activeSelf && fp.GetProgress() > 0.66f);
+        GameObject.Find("Soy(Clone)").name = "Bottle";
         Fin(5.1f, -0.2f);
-        fire.ReduceFire();
-        Assert.Equal(1.5f, ps.shape.radius);
+        Kit.Post("Fry_NextPhase");
         Stays();
-        Assert.True(tips.activeSelf);
+        Assert.True(tips.activeSelf && GameObject.Find("Soy(Clone)") == null);
+        fire.ReduceFire();
+        Assert.True(ps.shape.radius == 1.5f && !tips.activeSelf);
+        Host.Seconds(0.6f);
+        Assert.True(fp.IsWait() && GameObject.Find("Soy2(Clone)") != null);
+        fire.ReduceFire();
+        Assert.True(tips.activeSelf && !fp.IsWait());
+        Stays();
         Kit.Post("Fry_NextPhase");
         Assert.False(tips.activeSelf);
-        Host.Seconds(0.9f);
+        Host.Seconds(0.4f);
         Assert.Empty(fin);
         Host.Seconds(0.2f);
         Assert.True(fin.Count == 1 && close.Count == 1 && fp.GetProgress() == 1 && img.sprite.rect.width == 90);
