@@ -134,9 +134,11 @@ public class Do_Dumbbell : MonoBehaviour
     }
     public void Setb()
     {
-        // Rotation stops until the next tap, and rotation is restored to a positive 2.
+        // Rotation stops until the next tap, and rotation is restored to a positive 2. The next
+        // tap turns the bar about its left end again.
         rotation = 2;
         b = false;
+        bb = true;
         point = left.position;
     }
     public void Delxx()

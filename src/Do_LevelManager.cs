@@ -84,6 +84,7 @@ public class Do_LevelManager : MonoBehaviour
             {
                 AgainLevel();//回退上一关
             }
+            Delxx();
             Do_Level[index].SetActive(false);//失活当前关卡
             // The index stops at 14, so Do_Level needs at least 15 entries.
             if (index <= 13)
@@ -98,7 +99,6 @@ public class Do_LevelManager : MonoBehaviour
             // ResetLevel must run before AgainLevel, which indexes ifself and throws if it is
             // null.
             ifself = null;//清空原始位置数组，以便赋值
-            Delxx();
             ResetLevel();
             Setb1();
             AgainLevel();//刷新当前关卡
@@ -113,6 +113,7 @@ public class Do_LevelManager : MonoBehaviour
         {
             AgainLevel();//回退上一关
         }
+        Delxx();
         Do_Level[index].SetActive(false);//失活当前关卡
         // The index stops at 0.
         if (index >= 1)
@@ -124,7 +125,6 @@ public class Do_LevelManager : MonoBehaviour
         Do_Level[index].SetActive(true);//激活当前关卡
         nextLevelUI[0].SetActive(false);//失活提示UI
         ifself = null;//清空原始位置数组，以便赋值
-        Delxx();
         ResetLevel();
         Setb1();
         AgainLevel();//刷新当前关卡

@@ -172,7 +172,8 @@ public class DumbbellTests
         Assert.Equal(1f, sb.size);
         foreach (int i in new[] { 0, 1 })
         {
-            Assert.All(Enumerable.Range(0, 6), c => Assert.True(In(i, c).activeSelf));
+            Assert.Equal(5 + i, lv[i].transform.childCount);
+            Assert.All(Enumerable.Range(0, 5 + i), c => Assert.True(In(i, c).activeSelf));
             At(In(i, 0), 0, 0);
             At(In(i, 1), -2, -2);
             Assert.Equal(0f, Z(In(i, 0)));
@@ -214,7 +215,8 @@ public class DumbbellTests
         At(d, 0, 0);
         Assert.Equal(0f, Z(d));
         Host.Press(P);
-        Assert.NotEqual(0f, Z(d));
+        Assert.Equal(354f, Z(d), 2);
+        At(Of(d, "Left"), -1, 0);
         Kit.NoErrors();
     }
 
@@ -236,6 +238,13 @@ public class DumbbellTests
         Tap(12);
         Assert.False(In(0, 3).activeSelf);
         Assert.Equal("3", coins.text);
+        ui.next.onClick.Invoke();
+        Host.Frames();
+        ui.againLevelbtn.onClick.Invoke();
+        Host.Frames();
+        Assert.True(lv[0].transform.childCount == 5 && lv[1].transform.childCount == 5);
+        At(Of(lv[1], "clock"), .414f, 1.414f);
+        At(Of(lv[1], "Wall"), -3.6f, 0);
         Kit.NoErrors();
     }
 
