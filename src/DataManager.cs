@@ -160,7 +160,9 @@ public class DataManager : Singleton<DataManager> {
         GameData gd = GetGameData();
         gd.rolePos = new POINT3(pos.x,pos.y,pos.z);
         gd.roleScale = new POINT3(scale.x, scale.y, scale.z);
-        // These are the quaternion's x, y and z, not Euler angles. w is not stored.
+        // These are the quaternion's x, y and z, not Euler angles. w is not stored; the quaternion is
+        // taken with w >= 0 (q and -q are the same rotation), so w is the positive root of the rest.
+        if (rotate.w < 0) rotate = new Quaternion(-rotate.x, -rotate.y, -rotate.z, -rotate.w);
         gd.roleRotate = new POINT3(rotate.x, rotate.y, rotate.z);
         Debug.Log("保存角色矩阵" + this.transform);
 

@@ -416,7 +416,8 @@ namespace UnityEngine
         static void RunStarts()
         {
             foreach (MonoBehaviour mb in Running())
-                if (!mb.destroyed && mb.awoken && !mb.started && mb.enabled && mb.gameObject.activeInHierarchy)
+                if (!mb.destroyed && mb.awoken && !mb.started && mb.enabled && mb.gameObject.activeInHierarchy
+                    && !destroyQueue.Any(d => d.obj == mb.gameObject && d.at <= Time.time + 1e-5f))
                 {
                     mb.started = true;
                     Call(mb, "Start");

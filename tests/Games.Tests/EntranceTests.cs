@@ -87,13 +87,14 @@ public class EntranceTests
         Begin();
         var dm = Singleton<DataManager>.Instance;
         dm.SaveSelectRole("Girl");
-        dm.SaveRoleTransform(new Vector3(1, 2, 0), Vector3.one, Quaternion.identity);
+        dm.SaveRoleTransform(new Vector3(1, 2, 0), Vector3.one, Quaternion.Euler(0, 0, 250));
         Entrance();
         Run(0.4f);
         Assert.Equal("入口1", voice.clip.name);
         skip.onClick.Invoke();
         Assert.Null(voice.clip);
         Shown("Girl", new Vector3(1, 2, 0));
+        Assert.Equal(250f, GameObject.Find("Girl(Clone)").transform.eulerAngles.z, 2);
         Run(2f);
         Assert.Equal(new[] { "入口_大家好", "入口1" }, heard);
         Assert.Null(GameObject.Find("Boy(Clone)"));
@@ -102,7 +103,10 @@ public class EntranceTests
         Host.Frames();
         Assert.True(tg == null);
         heard.Clear();
+        var again = Kit.Managers();
         Entrance();
+        Host.Frames();
+        Assert.True(again == null && dm != null);
         Shown("Girl", new Vector3(1, 2, 0));
         Run(1f);
         Assert.Empty(heard);
