@@ -186,8 +186,6 @@ public class CutFood : MonoBehaviour
                 {
                     Vector2 newObjPos = (Vector2)objTouch.transform.position;
                     newObjPos.x = curCutPos.x - disToObjTouch.x;
-                    // The knife moves horizontally while newObjPos keeps objTouch's y.
-                    objWith.transform.position = newObjPos;
 
                     Vector2 knifePos = cutPhaseData.knifePos + (Vector2)transform.position;
                     // Beyond cutRange the offset is re-based, so the knife stops following and no
@@ -198,6 +196,8 @@ public class CutFood : MonoBehaviour
                     }
                     else
                     {
+                        // The knife moves horizontally while newObjPos keeps objTouch's y.
+                        objWith.transform.position = newObjPos;
                         cutLength += Mathf.Abs(deltaCutPos.x);
                     }
                 }
@@ -206,7 +206,6 @@ public class CutFood : MonoBehaviour
                 {
                     Vector2 newObjPos = (Vector2)objWith.transform.position;
                     newObjPos.y = curCutPos.y - disToObjTouch.y;
-                    objWith.transform.position = newObjPos;
 
                     Vector2 knifePos = cutPhaseData.knifePos + (Vector2)transform.position;
                     if (Mathf.Abs((newObjPos - knifePos).y) >= cutPhaseData.cutRange)
@@ -215,6 +214,7 @@ public class CutFood : MonoBehaviour
                     }
                     else
                     {
+                        objWith.transform.position = newObjPos;
                         cutLength += Mathf.Abs(deltaCutPos.y);
                     }
                 }
@@ -382,12 +382,15 @@ public class CutFood : MonoBehaviour
                 {
                     Vector2 newObjPos = (Vector2)objTouch.transform.position;
                     newObjPos.x = curCutPos.x - disToObjTouch.x;
-                    objWith.transform.position = newObjPos;
 
                     Vector2 knifePos = cutPhaseData.knifePos + (Vector2)transform.position;
                     if (Mathf.Abs((newObjPos - knifePos).x) >= cutPhaseData.cutRange)
                     {
                         disToObjTouch = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition) - (Vector2)objTouch.transform.position;
+                    }
+                    else
+                    {
+                        objWith.transform.position = newObjPos;
                     }
                 }
                 break;
@@ -395,12 +398,15 @@ public class CutFood : MonoBehaviour
                 {
                     Vector2 newObjPos = (Vector2)objWith.transform.position;
                     newObjPos.y = curCutPos.y - disToObjTouch.y;
-                    objWith.transform.position = newObjPos;
 
                     Vector2 knifePos = cutPhaseData.knifePos + (Vector2)transform.position;
                     if (Mathf.Abs((newObjPos - knifePos).y) >= cutPhaseData.cutRange)
                     {
                         disToObjTouch = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition) - (Vector2)objTouch.transform.position;
+                    }
+                    else
+                    {
+                        objWith.transform.position = newObjPos;
                     }
                 }
                 break;
@@ -488,13 +494,13 @@ public class CutFood : MonoBehaviour
             if (hit.collider.gameObject != objTouch)
             {
                 lastCutPos = Vector2.zero;
-                cutState = CutState.wait;
+                cutState = cutState == CutState.cutOver ? CutState.cutOverWait : CutState.wait;
             }
         }
         else
         {
             lastCutPos = Vector2.zero;
-            cutState = CutState.wait;
+            cutState = cutState == CutState.cutOver ? CutState.cutOverWait : CutState.wait;
         }
     }
 

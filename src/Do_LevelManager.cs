@@ -93,7 +93,7 @@ public class Do_LevelManager : MonoBehaviour
             }
             //解锁到第几关
             t.text = (index + 1).ToString();
-            PlayerPrefs.SetInt("Do_Level",index);
+            PlayerPrefs.SetInt("Do_Level", Mathf.Max(index, PlayerPrefs.GetInt("Do_Level")));
             Do_Level[index].SetActive(true);//激活当前关卡
             nextLevelUI[0].SetActive(false);//失活提示UI
             // ResetLevel must run before AgainLevel, which indexes ifself and throws if it is
@@ -121,7 +121,7 @@ public class Do_LevelManager : MonoBehaviour
             index--;//关卡索引减一
         }
         t.text = (index + 1).ToString();
-        PlayerPrefs.SetInt("Do_Level", index);
+        PlayerPrefs.SetInt("Do_Level", Mathf.Max(index, PlayerPrefs.GetInt("Do_Level")));
         Do_Level[index].SetActive(true);//激活当前关卡
         nextLevelUI[0].SetActive(false);//失活提示UI
         ifself = null;//清空原始位置数组，以便赋值
@@ -135,6 +135,7 @@ public class Do_LevelManager : MonoBehaviour
     public void AgainLevel()
     {
         bg.SetBg();
+        nextLevelUI[0].SetActive(false);//失活提示UI
         // Rotations are zeroed, not restored, so level children must start unrotated. ifself must
         // come from this same level's ResetLevel.
         targetcount = targetcount1;

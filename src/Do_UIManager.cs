@@ -134,6 +134,8 @@ public class Do_UIManager : MonoBehaviour
         t.text = t1.ToString();
         b = false;//时间暂停
         s.size = 1;//滑动归一
+        // Undoes the Setspeed(0) from the win panel, as NextLevelbtn does.
+        Setspeed(0.05f);
         againLevel.SetActive(false);//失活重置弹窗
         level.AgainLevel();//刷新当前关卡
         _isFail = false;

@@ -20,6 +20,7 @@ public class Fry_Progress : Singleton<Fry_Progress> {
 	public bool IsFry;
 
 	private bool _isPlayAudioEffect;
+	private Sprite _sprite;
 
 	public int dumplingCount = 4;
 	private bool isAddSoy = false;
@@ -230,6 +231,9 @@ public class Fry_Progress : Singleton<Fry_Progress> {
 		width = width <= 0 ? 1 : width;
 		width = width >= oldTexture.width ? oldTexture.width : width;
 		Sprite newSprite = Sprite.Create (oldTexture, new Rect (0, 0, width, height), new Vector2(0.5f, 0.5f));
+		if (_sprite != null)
+			Destroy (_sprite);
+		_sprite = newSprite;
 		img.sprite = newSprite;
 		img.SetNativeSize ();
 	}

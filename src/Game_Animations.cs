@@ -64,8 +64,8 @@ public class Game_Animations : MonoBehaviour
     {
         animationRight.gameObject.SetActive(true);
         animationRight.Play();
-        // After its single pass the left armature loops Step endlessly (-1).
-        _leftBone.animation.Play("Step", -1);
+        // After its single pass the left armature loops the clip it played endlessly (-1).
+        _leftBone.animation.Play(_leftBone.animation.lastAnimationName, -1);
         // Right armatures use either Step or newAnimation, looped.
         if(_rightBone.animation.animationNames.Contains("Step"))
         {

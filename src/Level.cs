@@ -96,11 +96,12 @@ public class Level : MonoBehaviour
             index = 0;
         }
         NextLeve();
+        // Hidden before the replay, which shows level 0's balls at once.
+        BasketballSet(false);
         if (o)
         {
             AgainLeveButton();
         }
-        BasketballSet(false);
     }
     public void LastLeveButton()
     {
@@ -124,7 +125,9 @@ public class Level : MonoBehaviour
         nextLevelUI[0].SetActive(false);
         nextLevelUI[1].SetActive(false);
         BasketballSet(false);
-        // Removes the previous attempt's bomb before a retry spawns a new one.
+        // Drops a launch still pending and removes the previous attempt's bomb before a retry spawns
+        // a new one.
+        CancelInvoke();
         Destroy(b);
         ballcount = 0;
         if (line != null)

@@ -134,11 +134,12 @@ public class Li_Level : MonoBehaviour
                 index = 0;
             }
             NextLeve();
+            // Hidden before the replay, which shows level 0's balls at once.
+            BasketballSet(false);
             if (o == true)
             {
                 AgainLeveButton();
             }
-            BasketballSet(false);
         }
     }
     //上一关按钮
@@ -172,7 +173,9 @@ public class Li_Level : MonoBehaviour
         nextLevelUI[0].SetActive(false);
         nextLevelUI[1].SetActive(false);
         BasketballSet(false);
-        // Removes the previous attempt's projectile before AgainLeve can spawn a new one.
+        // Drops a launch still pending and removes the previous attempt's projectile before AgainLeve
+        // can spawn a new one.
+        CancelInvoke();
         Destroy(b);
         ballcount = 0;
         if (line != null)

@@ -52,8 +52,8 @@ public class TipsDirection : Singleton<TipsDirection>
 
     public void Show(Vector2 pos, TipsDirectionType type)
     {
-        // The parameter shadows the field, so the field keeps its last value. After a free Show,
-        // Update keeps moving the hint.
+        // Leaving free mode stops Update from moving the hint.
+        this.type = type;
         animator.enabled = true;
         switch (type)
         {

@@ -69,6 +69,12 @@ public class VoiceManager : MonoBehaviour
             // Waits for the clip's length, then advances to the next name.
             StartCoroutine(DelayCallBack1(_voiceSource.clip.length,voiceNames));
         }
+        else
+        {
+            // A name with no clip is skipped.
+            _index ++;
+            PlayVoices(voiceNames);
+        }
     }
     private IEnumerator DelayCallBack1(float time, string[] voiceNames)
     {

@@ -165,6 +165,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) { World.invokes.Add(new World.Invocation { owner = this, method = methodName, at = Time.time + time, rate = -1 }); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { World.invokes.Add(new World.Invocation { owner = this, method = methodName, at = Time.time + time, rate = repeatRate }); }
+        public void CancelInvoke() { World.invokes.RemoveAll(i => i.owner == this); }
     }
 
     public class YieldInstruction { }

@@ -289,6 +289,12 @@ public class BasketballTests
         Host.Frames();
         Assert.Equal("游戏入口", SceneManager.GetActiveScene().name);
         Kit.NoErrors();
+
+        Build(true, 14, false);
+        Go();
+        level.NextLeveButton(true);
+        Assert.True(B(0).gameObject.activeSelf);
+        Kit.NoErrors();
     }
 
     [Fact]
@@ -320,6 +326,9 @@ public class BasketballTests
         Assert.Equal(0, PlayerPrefs.GetInt("TestInt"));
         Host.Seconds(5);
         Assert.Null(GameObject.Find("tx(Clone)"));
+        level.LastLeveButton();
+        level.NextLeveButton(true);
+        Assert.True(B(0).gameObject.activeSelf);
         Kit.NoErrors();
     }
 }

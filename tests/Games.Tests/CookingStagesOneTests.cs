@@ -167,6 +167,9 @@ public class CookingStagesOneTests
         Assert.Equal(0.5f, arm.animation.lastAnimationState.currentTime, 3);
         Cut(0, 1, 0);
         Assert.Equal("over0", arm.animation.lastAnimationName);
+        Cut(0, 0, 3);
+        Cut(0, 0, -0.5f);
+        Assert.Equal("over0", arm.animation.lastAnimationName);
         Host.Seconds(1.1f);
         Near(P(1, 2), knife);
 

@@ -162,6 +162,10 @@ public class DumbbellTests
         Host.Frames(30);
         Assert.Equal(z, Z(d));
         Assert.Equal(s, sb.size);
+        ui.againLevelbtn.onClick.Invoke();
+        Assert.False(win.activeSelf);
+        Tap();
+        Assert.True(sb.size < 1);
 
         ui.nextLevelbtn.onClick.Invoke();
         Host.Frames(10);
@@ -232,7 +236,7 @@ public class DumbbellTests
         ui.last.onClick.Invoke();
         Host.Frames();
         Assert.Equal("1", num.text);
-        Assert.Equal(0, PlayerPrefs.GetInt("Do_Level"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Do_Level"));
         Assert.Equal(2, PlayerPrefs.GetInt("Do_coin"));
         Assert.True(lv[0].activeSelf && !lv[1].activeSelf && In(1, 3).activeSelf);
         Tap(12);
