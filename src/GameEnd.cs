@@ -42,7 +42,7 @@ public class GameEnd : MonoBehaviour
                 VoiceManager.Instance.PlayVoices("关于维生素","维生素_1","维生素_2");
 				break;
 			default:
-				break;
+				return;
 		}
 
 		// Passing false keeps the prefab's local layout under this object.

@@ -134,7 +134,7 @@ public class DishFlowTests
         return p;
     }
 
-    static Game_Animations PlayMeatball()
+    static Game_Animations PlayDish(string dish)
     {
         var end = Kit.Add<GameEnd>(Kit.Obj("GameEnd"), g =>
         {
@@ -143,7 +143,7 @@ public class DishFlowTests
             g.prefAnimations = new[] { "汉堡", "肉丸", "意粉", "苹果派" }.Select(DishPrefab).ToArray();
         });
         end.gameObject.SetActive(true);
-        end.PlayDishAnim("肉丸");
+        end.PlayDishAnim(dish);
         return end.GetComponentInChildren<Game_Animations>();
     }
 
@@ -152,7 +152,7 @@ public class DishFlowTests
     {
         Kit.Fresh();
         Kit.Managers();
-        var a = PlayMeatball();
+        var a = PlayDish("肉丸");
         Assert.Equal("肉丸(Clone)", a.name);
         Assert.Equal(Color.red, a.imgs[0].color);
         Assert.Equal(Color.green, Kit.Get<Button>(a, "_btnSkip").GetComponent<Image>().color);
@@ -179,7 +179,7 @@ public class DishFlowTests
         Until(() => Hear(Scene() == "游戏入口"));
         Assert.Equal(new[] { "肉丸文化", "肉丸_1", "肉丸_2" }, heard);
 
-        a = PlayMeatball();
+        a = PlayDish("肉丸");
         Host.Frames(10);
         Kit.Get<Button>(a, "_btnSkip").onClick.Invoke();
         Host.Frames();
@@ -188,6 +188,8 @@ public class DishFlowTests
         Host.Seconds(1);
         Assert.Null(voice.clip);
         Assert.False(VoiceManager.Instance.IsFinishEffect);
+        Assert.Null(PlayDish("意面"));
+        Assert.Null(voice.clip);
         Kit.NoErrors();
     }
 
