@@ -73,6 +73,10 @@ public class Fry_Progress : Singleton<Fry_Progress> {
 		{
 			FinishedCurPhase ();
 		}
+		else if (state == State.cooking)
+		{
+			UpdateCooking ();
+		}
 	}
 
 	void Update () {
